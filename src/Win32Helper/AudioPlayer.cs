@@ -18,6 +18,7 @@ namespace Win32Helper
 
     delegate void GraphEventDelegate(int lEvCode,int lParam1,int lParam2);
     private GraphEventDelegate m_graphEventDelegate;
+    private IntPtr m_graphCallback;
     public event DelegateAudioPlayer PlayerEvent;
 
     private unsafe void ProcessGraphEvent()
@@ -35,8 +36,8 @@ namespace Win32Helper
       { case 1:// EC_COMPLETE:
         OnPlayerEvent(PlayerEventType.Complete);
         break;
-        case 6: //EC_ERRORABORT:
-        case 0x44: //EC_ERRORABORTEX:
+        case 3: //EC_ERRORABORT:
+        case 0x45: //EC_ERRORABORTEX:
         OnPlayerEvent(PlayerEventType.Error);
         break;
       }
@@ -84,6 +85,17 @@ namespace Win32Helper
       // which registers the handle with the native player.
       AssignHandle(handle);
       SetupGraphEventCallback();
+    }
+
+    private void SetupGraphEventCallback()
+    {
+      m_graphEventDelegate = new GraphEventDelegate(GraphEventCallback);
+      m_graphCallback = Marshal.GetFunctionPointerForDelegate(m_graphEventDelegate);
+    }
+
+    public unsafe void Open(string fileName)
+    {
+      AudioPlayerNative.Open(m_pAudioPlayer,fileName);
     }
 
     public unsafe void Play()
@@ -141,6 +153,17 @@ namespace Win32Helper
     private void DestroyPlayer()
     {
       ReleasePlayer();
+    }
+
+    private unsafe void ReleasePlayer()
+    {
+      if(m_pAudioPlayer!=null)
+      {
+        AudioPlayerNative.Stop(m_pAudioPlayer);
+        m_pAudioPlayer->Graph.Free();
+        AudioPlayerNative.Free(m_pAudioPlayer);
+        m_pAudioPlayer = null;
+      }
     }
 
     protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool m)
