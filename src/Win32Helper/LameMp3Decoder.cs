@@ -1,7 +1,3 @@
-using Microsoft.VisualC;
-
-using Win32Helper;
-
 namespace Win32Helper
 {
 	/// <summary>

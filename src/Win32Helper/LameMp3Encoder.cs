@@ -1,7 +1,3 @@
-using Microsoft.VisualC;
-
-using Win32Helper;
-
 namespace Win32Helper
 {
 	public class LameMp3Encoder
@@ -14,9 +10,8 @@ namespace Win32Helper
 		/// </summary>
 		public unsafe LameMp3Encoder()
 		{
-			lame_global_struct* t = Module1.lame_init();
-			this.EncoderHandle = t;
-			Module1.lame_set_num_channels(t, 2);
+			this.EncoderHandle = Module1.lame_init();
+			Module1.lame_set_num_channels(this.EncoderHandle, 2);
 			Module1.lame_set_in_samplerate(this.EncoderHandle, 44100);
 			Module1.lame_set_mode(this.EncoderHandle, MPEG_mode_e.JOINT_STEREO);
 			Module1.lame_set_quality(this.EncoderHandle, 0);
