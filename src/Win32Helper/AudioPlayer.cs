@@ -166,9 +166,9 @@ namespace Win32Helper
       }
     }
 
-    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool m)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if(!m)
+      if(!disposing)
       {
         ReleasePlayer();
       }
@@ -180,7 +180,6 @@ namespace Win32Helper
     {
       Dispose(true);
       GC.SuppressFinalize(this);
-      return;
     }
   }
 }
