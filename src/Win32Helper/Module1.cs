@@ -36,7 +36,7 @@ public static unsafe class Module1
 	[DllImport("mp3lame")] public static extern int hip_decode(hip_global_struct* gfp, byte* mp3buf, nuint len, short* pcm_l, short* pcm_r);
 	[DllImport("mp3lame")] public static extern int hip_decode_exit(hip_global_struct* gfp);
 
-	internal static void kx(std.NativeCopyHelper* t, std.NativeCopyHelper* @as) => *t = *@as;
+	internal static void Copy(std.NativeCopyHelper* target, std.NativeCopyHelper* source) => *target = *source;
 
-	internal static void lr(std.NativeMoveHelper* t, std.NativeMoveHelper* @as) => *t = *@as;
+	internal static void Move(std.NativeMoveHelper* target, std.NativeMoveHelper* source) => *target = *source;
 }

@@ -12,10 +12,10 @@ namespace std
 	internal struct NativeCopyHelper
 	{
 		[SpecialName]
-		public static unsafe void Assign(NativeCopyHelper* t, NativeCopyHelper* @as)
+		public static unsafe void Assign(NativeCopyHelper* target, NativeCopyHelper* source)
 		{
-			// Assign forwards both pointers to Module1.kx.
-			Module1.kx(t, @as);
+			// Assign forwards both pointers to Module1.Copy.
+			Module1.Copy(target, source);
 		}
 	}
 }
@@ -26,10 +26,10 @@ namespace std
 	internal struct NativeMoveHelper
 	{
 		[SpecialName]
-		public static unsafe void Transfer(NativeMoveHelper* t, NativeMoveHelper* @as)
+		public static unsafe void Transfer(NativeMoveHelper* target, NativeMoveHelper* source)
 		{
-			// Transfer forwards both pointers to Module1.lr.
-			Module1.lr(t, @as);
+			// Transfer forwards both pointers to Module1.Move.
+			Module1.Move(target, source);
 		}
 	}
 }
